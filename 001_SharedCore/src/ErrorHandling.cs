@@ -8,6 +8,7 @@ namespace Shared.Core {
     public enum ErrorHandling {
         None = 0,
         Log = 1,
-        Ui = 2
+        Ui = 2,
+        LogAndShow = Log | Ui
     }
 }

@@ -18,7 +18,7 @@ namespace Shared.Core
 	/// background execution, one-by-one event firing, and small text, collection, number and
 	/// address helpers.
 	/// </summary>
-	public static class Extension
+	public static partial class CoreTools
 	{
 		public const string CDATA_PRE = "<![CDATA[";
 		public const string CDATA_POST = "]]>";
@@ -34,8 +34,8 @@ namespace Shared.Core
 		{
 			CoreTools.InitializeDefaultLogger();
 			// A Type passed as sender is used as is, so static callers can pass typeof(X). Null
-			// falls back to the Extension logger.
-			Type senderType = sender is Type ? sender as Type : sender?.GetType() ?? typeof(Extension);
+			// falls back to the CoreTools logger.
+			Type senderType = sender is Type ? sender as Type : sender?.GetType() ?? typeof(CoreTools);
 			return LogManager.GetLogger(senderType);
 		}
 
@@ -354,14 +354,14 @@ namespace Shared.Core
 	    [MethodImpl(MethodImplOptions.NoInlining)]
         public static string LocalizedName(this Enum e)
         {
-            var manager = new ResourceManager(typeof(Resources));
+            var manager = new ResourceManager(typeof(Properties.EnumResource));
             // The resource key is the enum type name, an underscore, then the member name, for
             // example Color_Red.
             var key = e.GetType().Name + "_" + e;
             var name = manager.GetString(key);
 	        if (String.IsNullOrWhiteSpace(name))
 	        {
-	            LogManager.GetLogger(typeof(Extension)).Error(String.Format("No Resource found for key: {0}", key));
+	            LogManager.GetLogger(typeof(CoreTools)).Error(String.Format("No Resource found for key: {0}", key));
 	            // A missing resource is logged and a visible placeholder is returned instead of
 	            // throwing.
 	            return string.Format("[MISSING Resource for '{0}']", e);

@@ -40,7 +40,7 @@ namespace Shared.Core.Common
             }
 
             //Ensure permissions
-            CoreTools.SetFullDirectoryPermissions(_strDirectory);
+            Shared.Assembly.Paths.SetFullDirectoryPermissions(_strDirectory);
         }
 
         public abstract ISegmentedFileStorage CreateNewInstance(string strDirectory);

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using Shared.Core.Properties;
 
 #endregion
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Pipes;
 
 using log4net;
+using Shared.Core.Properties;
 
 #endregion
 

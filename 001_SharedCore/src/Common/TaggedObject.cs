@@ -130,6 +130,11 @@ namespace Shared.Core.Common
             return Comparer<T1>.Default.Compare( obj, other.obj );
         }
 
+        public bool Equals( T1 other )
+        {
+            return obj == null ? other == null : obj.Equals( other );
+        }
+
         public bool Equals( TaggedObject<T1, T2> other )
         {
             return other != null && Equals( other.Obj );

@@ -1,4 +1,3 @@
-using CoreDLL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

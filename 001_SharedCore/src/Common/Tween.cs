@@ -259,6 +259,10 @@ namespace Shared.Core.Common
 
         public static readonly DoubleTween Instance = new DoubleTween();
 
+        public DoubleTween() : base(LerpFunc)
+        {
+        }
+
         /// <summary>
         /// For double the callback's result is already the value, so no conversion is needed.
         /// </summary>

@@ -13,6 +13,11 @@ namespace Shared.Core.Common
     {
         private readonly bool _bUseRun = false;
 
+        /// <summary>
+        /// Debug switch, off unless set: ProcessAsync then returns at once and queued items stay put.
+        /// </summary>
+        public static bool DebugSTA;
+
         public WorkerSTA(bool useRun=false, uint threadLimit = 1, bool keepOrder = true, uint threadThreshold = 10)
             : base(threadLimit, keepOrder, threadThreshold)
         {

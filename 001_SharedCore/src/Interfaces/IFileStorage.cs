@@ -1,4 +1,3 @@
-using Shared.Core.Streams;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -6,6 +6,8 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 namespace Shared.Core.Utils
 {
+	using Assembly = System.Reflection.Assembly;
+
 	/// <summary>
 	/// Builds dotted resource names and reads resources from the entry assembly, not from this
 	/// library's assembly.
