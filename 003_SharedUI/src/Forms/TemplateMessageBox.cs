@@ -11,6 +11,8 @@ using DialogResult = System.Windows.Forms.DialogResult;
 
 namespace Shared.UI.Forms
 {
+	using Assembly = System.Reflection.Assembly;
+
 	/// <summary>
 	/// Styled message dialog. Modal through ShowDialog, modeless through Show or when FireFoxMode
 	/// is set. Button captions and results depend on MessageBoxButtons, and the form grows to fit

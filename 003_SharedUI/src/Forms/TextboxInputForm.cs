@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Shared.Core;
-using Shared.UI.Controls;
 
 namespace Shared.UI.Forms
 {

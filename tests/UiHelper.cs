@@ -1,0 +1,47 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Tests
+{
+	/// <summary>
+	/// Closes modal dialogs from a WinForms timer: each time a form of type T is open, the action
+	/// reads and answers it.
+	/// </summary>
+	public static class UiHelper
+	{
+		public static Timer Answer<T>(Action<T> answer, int interval = 200) where T : Form
+		{
+			var timer = new Timer { Interval = interval };
+			timer.Tick += (s, e) =>
+			{
+				var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+				if (form == null) return;
+				timer.Stop();
+				answer(form);
+			};
+			timer.Start();
+			return timer;
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			return (T)parent.Controls.Find(name, true).First();
+		}
+
+		/// <summary>
+		/// Pumps messages until the condition holds or the time is up.
+		/// </summary>
+		public static bool WaitFor(Func<bool> condition, int timeoutMs = 10000)
+		{
+			var end = DateTime.Now.AddMilliseconds(timeoutMs);
+			while (!condition())
+			{
+				if (DateTime.Now > end) return false;
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			return true;
+		}
+	}
+}
