@@ -24,7 +24,7 @@ namespace MELLAZO.XmlValidator {
                 if (!absoluteUri.IsFile) {
 
                     Uri uri = new Uri(Assembly.GetExecutingAssembly().Location);
-                    string strSchemaPath = Path.GetDirectoryName(uri.LocalPath) + (_iSchemaVersion == 0 ? @"\SchemaV1" : @"\SchemaV2");
+                    string strSchemaPath = Path.Combine(Path.GetDirectoryName(uri.LocalPath), _iSchemaVersion == 0 ? "SchemaV1" : "SchemaV2");
                     rv = FindFile(absoluteUri.Segments[absoluteUri.Segments.Length - 1], strSchemaPath);
                 }
                 if (rv == null) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -21,6 +22,14 @@ namespace Shared.UpdateClient.Client
 	public static class UpdateClient
 	{
 		public const string UpdateBaseUrl = @"https://www.updates.example/Services/UpdateService.ashx?action=update";
+
+		/// <summary>
+		/// The address from the program's config (appSettings key UpdateServiceUrl), else UpdateBaseUrl.
+		/// </summary>
+		public static string UpdateUrl
+		{
+			get { return ConfigurationManager.AppSettings["UpdateServiceUrl"] ?? UpdateBaseUrl; }
+		}
 
 		#region Properties
 
@@ -230,7 +239,7 @@ namespace Shared.UpdateClient.Client
 
 			try
 			{
-				WebRequest reqUpdate = ProxySettings.GetInstance().GetWebRequest(UpdateBaseUrl);
+				WebRequest reqUpdate = ProxySettings.GetInstance().GetWebRequest(UpdateUrl);
 				HttpWebRequest reqUpdateHttp = (HttpWebRequest)reqUpdate;
 				// Both the connect and read timeouts are 4000 ms.
 				reqUpdateHttp.Timeout = 4000;     // 4 seconds
