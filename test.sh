@@ -4,4 +4,4 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build XmlValidator.sln -nologo -v quiet
 runner="$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
-MONO_IOMAP=all xvfb-run -a mono "$runner" bin/Tests.dll -parallel none
+MONO_IOMAP=all xvfb-run -a mono "$runner" bin/Tests.dll -parallel none -noshadow
