@@ -10,18 +10,30 @@ namespace Tests
 	/// </summary>
 	public static class UiHelper
 	{
-		public static Timer Answer<T>(Action<T> answer, int interval = 200) where T : Form
+		public static Timer Answer<T>(Action<T> answer, int interval = 200, Func<T, bool> filter = null) where T : Form
 		{
 			var timer = new Timer { Interval = interval };
 			timer.Tick += (s, e) =>
 			{
-				var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+				var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (filter == null || filter(f)));
 				if (form == null) return;
 				timer.Stop();
 				answer(form);
 			};
 			timer.Start();
 			return timer;
+		}
+
+		/// <summary>
+		/// Answers the next save dialog, which proposes the file name given, with the path given.
+		/// </summary>
+		public static Timer AnswerSaveDialog(string proposed, string path)
+		{
+			return Answer<Form>(dialog =>
+			{
+				dialog.Controls.OfType<ComboBox>().First(c => c.Text == proposed).Text = path;
+				dialog.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+			}, filter: f => f.Text == "Save As");
 		}
 
 		public static T Find<T>(Control parent, string name) where T : Control
