@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
 	[Collection("service")]
-	public class FeedbackClientTests
+	public class FeedbackClientTests : UiTest
 	{
 		private readonly StandInService _service;
 

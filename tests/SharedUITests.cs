@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class TemplateMessageBoxTests
+	public class TemplateMessageBoxTests : UiTest
 	{
 		[Fact]
 		public void ShowDialogShowsTextAndReturnsTheButtonPressed()
@@ -112,7 +112,7 @@ namespace Tests
 		}
 	}
 
-	public class ProgressLogFormTests
+	public class ProgressLogFormTests : UiTest
 	{
 		[Fact]
 		public void AppendToLogKeepsTheNewestLinesUpToMaxLineCount()
@@ -155,7 +155,7 @@ namespace Tests
 		}
 	}
 
-	public class TextboxInputFormTests
+	public class TextboxInputFormTests : UiTest
 	{
 		[Fact]
 		public void ReturnIsRefusedOnEmptyInputAndOkReturnsTheText()
@@ -196,7 +196,7 @@ namespace Tests
 		}
 	}
 
-	public class DownloadProgressFormTests
+	public class DownloadProgressFormTests : UiTest
 	{
 		[Fact]
 		public void DownloadCopiesTheStreamAndEndsAtTheMaximum()

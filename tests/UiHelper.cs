@@ -10,9 +10,23 @@ namespace Tests
 	/// </summary>
 	public static class UiHelper
 	{
+		private static readonly System.Collections.Generic.List<Timer> Timers = new System.Collections.Generic.List<Timer>();
+
+		/// <summary>
+		/// Stops the answers that an earlier test left waiting and closes the dialogs it left open.
+		/// </summary>
+		public static void Reset()
+		{
+			foreach (var timer in Timers) timer.Dispose();
+			Timers.Clear();
+			foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) form.Close();
+			Application.DoEvents();
+		}
+
 		public static Timer Answer<T>(Action<T> answer, int interval = 200, Func<T, bool> filter = null) where T : Form
 		{
 			var timer = new Timer { Interval = interval };
+			Timers.Add(timer);
 			timer.Tick += (s, e) =>
 			{
 				var form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (filter == null || filter(f)));
@@ -54,6 +68,17 @@ namespace Tests
 				System.Threading.Thread.Sleep(20);
 			}
 			return true;
+		}
+	}
+
+	/// <summary>
+	/// A test with windows: each starts without the answers and dialogs of the one before.
+	/// </summary>
+	public abstract class UiTest
+	{
+		protected UiTest()
+		{
+			UiHelper.Reset();
 		}
 	}
 }

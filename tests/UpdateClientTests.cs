@@ -14,7 +14,7 @@ using UpdateClient = Shared.UpdateClient.Client.UpdateClient;
 namespace Tests
 {
 	[Collection("service")]
-	public class UpdateClientTests
+	public class UpdateClientTests : UiTest
 	{
 		private readonly StandInService _service;
 
@@ -59,7 +59,7 @@ namespace Tests
 			UpdateClient.Initialize("StartTest", "0.9", 0, null, false, false, listener: listener);
 			Assert.True(listener.Called.Wait(10000));
 			Assert.Equal("1.0.0", listener.Response.ProductVersion);
-			Assert.True(DateTime.Now - UpdateSettings.GetInstance("StartTest").LastUpdate < TimeSpan.FromMinutes(1));
+			Assert.True(UiHelper.WaitFor(() => DateTime.Now - UpdateSettings.GetInstance("StartTest").LastUpdate < TimeSpan.FromMinutes(1)));
 
 			var second = new Listener();
 			UpdateClient.Initialize("StartTest", "0.9", 0, null, false, false, listener: second);

@@ -11,6 +11,9 @@ namespace Shared.UpdateClient
 	/// </summary>
 	public class UpdateSettings
 	{
+		// The background check saves while the program may read: one file access at a time.
+		private static readonly object FileLock = new object();
+
 		public bool AutomaticUpdate { get; set; } = true;
 
 		/// <summary>Days between two automatic checks.</summary>
@@ -33,14 +36,17 @@ namespace Shared.UpdateClient
 		{
 			string strFilename = Path.Combine(Paths.UserSettingsPath, (strProductId ?? "") + "UpdateSettings.xml");
 			UpdateSettings settings = null;
-			try
+			lock (FileLock)
 			{
-				if (File.Exists(strFilename))
-					using (var stream = File.OpenRead(strFilename))
-						settings = (UpdateSettings)new XmlSerializer(typeof(UpdateSettings)).Deserialize(stream);
-			}
-			catch (InvalidOperationException)
-			{
+				try
+				{
+					if (File.Exists(strFilename))
+						using (var stream = File.OpenRead(strFilename))
+							settings = (UpdateSettings)new XmlSerializer(typeof(UpdateSettings)).Deserialize(stream);
+				}
+				catch (InvalidOperationException)
+				{
+				}
 			}
 			settings = settings ?? new UpdateSettings();
 			settings.Filename = strFilename;
@@ -49,9 +55,12 @@ namespace Shared.UpdateClient
 
 		public void Save()
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(Filename));
-			using (var stream = File.Create(Filename))
-				new XmlSerializer(typeof(UpdateSettings)).Serialize(stream, this);
+			lock (FileLock)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(Filename));
+				using (var stream = File.Create(Filename))
+					new XmlSerializer(typeof(UpdateSettings)).Serialize(stream, this);
+			}
 		}
 	}
 }
