@@ -15,11 +15,7 @@ namespace Shared.UI.Forms
 			Text = strProduct;
 			_lblTitle.Text = strProduct;
 			_lblDescription.Text = strDescription;
-			ClientSize = new Size(400, 170);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			StartPosition = FormStartPosition.CenterParent;
+			InitFixedDialog(new Size(400, 170));
 
 			var lblInfo = new LabelControl
 			{

@@ -22,11 +22,7 @@ namespace Shared.UI.Forms
 		{
 			Text = strTitle;
 			_lblTitle.Text = strTitle;
-			ClientSize = new Size(400, 140);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			StartPosition = FormStartPosition.CenterParent;
+			InitFixedDialog(new Size(400, 140));
 
 			var progressBar = new ProgressBar { Name = "_pgProgress", Style = style, Minimum = iMinimum, Maximum = iMaximum, Bounds = new Rectangle(12, 68, 376, 23) };
 			Controls.Add(progressBar);

@@ -27,5 +27,17 @@ namespace Shared.UI.Forms
 			_pnlHeader.Controls.Add(_lblDescription);
 			Controls.Add(_pnlHeader);
 		}
+
+		/// <summary>
+		/// Makes the form a fixed dialog of the given client size, centred on its owner.
+		/// </summary>
+		protected void InitFixedDialog(Size clientSize)
+		{
+			ClientSize = clientSize;
+			FormBorderStyle = FormBorderStyle.FixedDialog;
+			MaximizeBox = false;
+			MinimizeBox = false;
+			StartPosition = FormStartPosition.CenterParent;
+		}
 	}
 }

@@ -42,11 +42,7 @@ namespace Shared.UpdateClient.Forms
 			_bManualSetupRequired = bManualSetupRequired;
 
 			Text = strProductId;
-			ClientSize = new Size(420, 170);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			StartPosition = FormStartPosition.CenterParent;
+			InitFixedDialog(new Size(420, 170));
 
 			_lblMessage = new LabelControl { Name = "_lblMessage", AutoSize = false, Bounds = new Rectangle(12, 64, 396, 48) };
 			_lblLastCheck = new LabelControl { Name = "_lblLastCheck", AutoSize = true, Location = new Point(12, 140) };

@@ -48,11 +48,7 @@ namespace Shared.FeedbackClient.Forms
 			Text = Resources.strTitle;
 			_lblTitle.Text = Resources.strTitle;
 			_lblDescription.Text = Resources.strDescription;
-			ClientSize = new Size(460, exception == null ? 330 : 420);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			MaximizeBox = false;
-			MinimizeBox = false;
-			StartPosition = FormStartPosition.CenterParent;
+			InitFixedDialog(new Size(460, exception == null ? 330 : 420));
 
 			Controls.Add(new LabelControl { Name = "_lblEmail", AutoSize = true, Location = new Point(12, 66), Text = Resources.strEmail });
 			_textEmail = new TextEdit { Name = "_textEmail", Bounds = new Rectangle(12, 84, 436, 20) };
