@@ -11,12 +11,12 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Runs XmlValidator.exe as the program's entry assembly, in an application domain of its own,
-	/// and answers its windows from a timer there.
+	/// Runs XmlValidator.exe through its Main, which makes it the entry assembly of the tests'
+	/// application domain, and answers its windows from a timer.
 	/// </summary>
-	public class ProgramRunner : MarshalByRefObject
+	public static class ProgramRunner
 	{
-		public string Run(string[] args, bool openChangelog)
+		public static string RunProgram(string[] args, bool openChangelog)
 		{
 			string result = "";
 			bool clicked = false;
@@ -49,21 +49,6 @@ namespace Tests
 			AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(StandInService.Bin, "XmlValidator.exe"), args);
 			timer.Dispose();
 			return result;
-		}
-
-		public static string RunProgram(string[] args, bool openChangelog)
-		{
-			var setup = new AppDomainSetup { ApplicationBase = StandInService.Bin, ConfigurationFile = Path.Combine(StandInService.Bin, "Tests.dll.config") };
-			var domain = AppDomain.CreateDomain("XmlValidator", null, setup);
-			try
-			{
-				var runner = (ProgramRunner)domain.CreateInstanceAndUnwrap(typeof(ProgramRunner).Assembly.FullName, typeof(ProgramRunner).FullName);
-				return runner.Run(args, openChangelog);
-			}
-			finally
-			{
-				AppDomain.Unload(domain);
-			}
 		}
 	}
 
