@@ -49,20 +49,6 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Answers the next message box with the named button and gives back its title and text.
-		/// </summary>
-		private static Func<string> AnswerBox(string button = "_btnRight")
-		{
-			string shown = null;
-			UiHelper.Answer<TemplateMessageBox>(box =>
-			{
-				shown = box.Text + "|" + UiHelper.Find<MemoEdit>(box, "_textDescription").Text;
-				UiHelper.Find<SimpleButton>(box, button).PerformClick();
-			});
-			return () => shown;
-		}
-
-		/// <summary>
 		/// Answers the next message boxes, one button each, and lists their titles and texts.
 		/// </summary>
 		private static System.Collections.Generic.List<string> AnswerBoxes(params string[] buttons)
@@ -84,10 +70,10 @@ namespace Tests
 			Field<TextEdit>(form, "_textInput").Text = input;
 			Field<TextEdit>(form, "_textLogFile").Text = log;
 			Field<ComboBoxEdit>(form, "_comboVersion").SelectedIndex = version;
-			var box = AnswerBox();
+			var answers = AnswerBoxes("_btnRight");
 			Field<SimpleButton>(form, "_btnValidate").PerformClick();
-			Assert.True(UiHelper.WaitFor(() => box() != null, 20000));
-			return box();
+			Assert.True(UiHelper.WaitFor(() => answers.Count == 1, 20000));
+			return answers[0];
 		}
 
 		[Fact]
@@ -124,13 +110,13 @@ namespace Tests
 			using (var form = new ValidatorForm(null))
 			{
 				form.Show();
-				var box = AnswerBox();
+				var answers = AnswerBoxes("_btnRight");
 				Field<SimpleButton>(form, "_btnValidate").PerformClick();
-				Assert.Equal("Error|Please choose the input file.", box());
+				Assert.Equal(new[] { "Error|Please choose the input file." }, answers);
 				Field<TextEdit>(form, "_textInput").Text = "a.gml";
-				box = AnswerBox();
+				answers = AnswerBoxes("_btnRight");
 				Field<SimpleButton>(form, "_btnValidate").PerformClick();
-				Assert.Equal("Error|Please choose the log file.", box());
+				Assert.Equal(new[] { "Error|Please choose the log file." }, answers);
 			}
 		}
 
@@ -174,11 +160,11 @@ namespace Tests
 		[Fact]
 		public void AnotherExtensionIsRefusedAndTheWindowCloses()
 		{
-			var box = AnswerBox();
+			var answers = AnswerBoxes("_btnRight");
 			var form = new ValidatorForm(new[] { "/tmp/city.txt" });
 			form.Show();
 			Assert.True(UiHelper.WaitFor(() => !form.Visible));
-			Assert.Equal("Unsupported format|/tmp/city.txt", box());
+			Assert.Equal(new[] { "Unsupported format|/tmp/city.txt" }, answers);
 		}
 
 		[Fact]
