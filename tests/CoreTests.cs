@@ -101,6 +101,9 @@ namespace Tests
 			int after = count;
 			Thread.Sleep(150);
 			Assert.Equal(after, count);
+			new PeriodicTimer(() => Interlocked.Increment(ref count), TimeSpan.FromMilliseconds(300), TimeSpan.FromMilliseconds(20)).Dispose();
+			Thread.Sleep(1000);
+			Assert.Equal(after, count);
 		}
 
 		[Fact]
@@ -168,6 +171,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AGenericTaskWhoseWorkThrowsEndsFailed()
+		{
+			var finished = new ManualResetEventSlim();
+			var task = new GenericTask("bad", async (s, t, c) =>
+			{
+				await Task.Delay(10);
+				throw new InvalidDataException("broken input");
+			});
+			task.TaskFinished += t => finished.Set();
+			new TaskManager().Enqueue(task);
+			Assert.True(finished.Wait(10000));
+			Assert.Equal(TaskState.Failed, task.GetStatus().V1);
+			Assert.True(task.IsFinished);
+		}
+
+		[Fact]
 		public void SingleStrategyRunsOneTaskAtATime()
 		{
 			int running = 0, maxRunning = 0, finished = 0;
@@ -224,6 +243,7 @@ namespace Tests
 			Assert.True(passed.Wait(5000));
 			control.State = TaskState.Aborting;
 			Assert.ThrowsAny<OperationCanceledException>(() => control.Check());
+			Assert.Equal(TaskState.Aborted, new TaskControl(null, TaskState.Aborted).State);
 		}
 
 		[Fact]
@@ -236,8 +256,7 @@ namespace Tests
 			info.Increment();
 			(double progress, string text) = info.GetProgress();
 			Assert.Equal(0.5, progress, 3);
-			Assert.StartsWith("50.00%", text);
-			Assert.Contains(" (", text);
+			Assert.Matches(@"^50\.00% \(.+\)$", text);
 		}
 	}
 
@@ -550,6 +569,8 @@ namespace Tests
 			Assert.Equal("abab", "abab".ReplaceFirstInstance("z", "x"));
 			Assert.Equal(Path.GetFullPath("a.txt"), CommonFunc.GetAbsolutUri(" a.txt "));
 			Assert.Equal("http://example.org/a%20b", CommonFunc.GetAbsolutUri("http://example.org/a%20b"));
+			string file = Path.Combine(Path.GetTempPath(), "x.txt");
+			Assert.Equal(file, CommonFunc.GetAbsolutUri(new Uri(file).AbsoluteUri));
 		}
 
 		[Fact]

@@ -41,9 +41,7 @@ namespace Shared.Core.Common
                 // check if local file
                 if (uriParsed.IsFile)
                 {
-                    // The trimmed string is expanded as a path rather than taken from the parsed
-                    // Uri.
-                    return Path.GetFullPath(strUri);
+                    return Path.GetFullPath(uriParsed.LocalPath);
                 }
 
                 // Other schemes return the parsed, escaped absolute form.

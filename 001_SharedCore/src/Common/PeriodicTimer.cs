@@ -69,7 +69,9 @@ namespace Shared.Core.Common
             {
                 DateTime dtStart = DateTime.Now;
 
-                CoreTools.Fire(_cbAction);
+                // A run still pending at Dispose does not call the job.
+                if (!_bDisposed)
+                    CoreTools.Fire(_cbAction);
 
                 tsExecute = DateTime.Now - dtStart;
             }

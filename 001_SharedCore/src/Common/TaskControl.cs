@@ -100,8 +100,8 @@ namespace Shared.Core.Common
                     case TaskState.Aborting:
                         // Set wakes a waiting Check so it sees the abort and throws.
                         _eventRunning.Set();
-                        // Cancel runs OnCancelled, which re-enters this setter; the guard stops a
-                        // second Cancel.
+                        // Cancel runs OnCancelled, which keeps this state; the guard stops a second
+                        // Cancel.
                         if (!_cancelTokenSource.IsCancellationRequested)
                             _cancelTokenSource.Cancel();
                         break;
@@ -128,15 +128,15 @@ namespace Shared.Core.Common
             // Must exist before State is first assigned, since the setter sets or resets it.
             _eventRunning = new ManualResetEventSlim(false);
             _updateStateOnCheck = updateStateOnCheck;
-            State = state;
             if (cancelTokenSource is null)
                 cancelTokenSource = new CancellationTokenSource();
             _cancelTokenSource = cancelTokenSource;
+            State = state;
             CancellationToken token = cancelTokenSource.Token;
             // Cancellation from outside moves the job to Aborting.
             token.Register(new Action(OnCancelled));
             if (token.IsCancellationRequested)
-                State = TaskState.Aborting;
+                OnCancelled();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Check()
@@ -169,7 +169,9 @@ namespace Shared.Core.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnCancelled()
         {
-            State = TaskState.Aborting;
+            // A state that already ends the job stays.
+            if (_state != TaskState.Failed && _state != TaskState.Aborted)
+                State = TaskState.Aborting;
         }
     }
 }

@@ -102,7 +102,7 @@ namespace Shared.Core.Common
             if (llTicksTo100 > 0)
             {
                 TimeSpan tsProgress = TimeSpan.FromTicks((long)(llTicksTo100 * (1 - fProgress)));
-                strProgress = " (" + CoreTools.MakeNiceTimeSpan(tsProgress, false);
+                strProgress = " (" + CoreTools.MakeNiceTimeSpan(tsProgress, false) + ")";
             }
 
             return (fProgress, $"{fProgress * 100:0.00}%" + (string.IsNullOrWhiteSpace(strProgress) ? "" : strProgress));
