@@ -539,9 +539,15 @@ namespace Tests
 			var lines = new List<string>();
 			var launcher = new ProcessLauncher();
 			launcher.MessageReceived += (s, e) => { lock (lines) lines.Add(e.Value); };
-			int exitCode = launcher.LaunchAsync("/bin/sh", "-c \"sleep 0.3; echo hello; exit 3\"").Result;
+			// The shell exits at once; the child it leaves writes its line after that exit.
+			const string args = "-c \"(sleep 0.3; echo hello) & exit 3\"";
+			int exitCode = launcher.LaunchAsync("/bin/sh", args).Result;
 			Assert.Equal(3, exitCode);
-			Assert.True(UiHelper.WaitFor(() => lines.Contains("hello"), 5000));
+			Assert.True(UiHelper.WaitFor(() => { lock (lines) return lines.Contains("hello"); }, 5000));
+			lock (lines) lines.Clear();
+			launcher.LaunchSync("/bin/sh", args, sleeptime: 0);
+			Assert.Equal(3, launcher.ExitCode);
+			lock (lines) Assert.Contains("hello", lines);
 			launcher.Dispose();
 		}
 	}

@@ -60,14 +60,14 @@ namespace Shared.Core.Common
             _proc = proc;
             var tcs = new System.Threading.Tasks.TaskCompletionSource<int>();
 
-            // Runs on a thread-pool thread. The task is completed in the finally block so awaiters
-            // are released even if cancelling the reads throws.
+            // Runs on a thread-pool thread. Without a timeout, WaitForExit also waits until the
+            // streams being read reach their end, so no output is lost. The task is completed in
+            // the finally block so awaiters are released even if the wait throws.
             proc.Exited += (s, e) =>
             {
                 try
                 {
-                    proc.CancelErrorRead();
-                    proc.CancelOutputRead();
+                    proc.WaitForExit();
                 }
                 finally
                 {
@@ -170,6 +170,8 @@ namespace Shared.Core.Common
                         }
                     }
                     ExitCode = _proc.ExitCode;
+                    // Waits until both streams reach their end, so no output is lost.
+                    _proc.WaitForExit();
                     _proc.CancelErrorRead();
                     _proc.CancelOutputRead();
                 }
