@@ -21,6 +21,9 @@ namespace Tests
 			Timers.Clear();
 			foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) form.Close();
 			Application.DoEvents();
+			// Fonts that earlier tests left to the finalizer are deleted now, while no window draws.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 		}
 
 		public static Timer Answer<T>(Action<T> answer, int interval = 200, Func<T, bool> filter = null) where T : Form
