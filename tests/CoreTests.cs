@@ -183,6 +183,7 @@ namespace Tests
 			new TaskManager().Enqueue(task);
 			Assert.True(finished.Wait(10000));
 			Assert.Equal(TaskState.Failed, task.GetStatus().V1);
+			Assert.Equal("broken input", task.GetStatus().V2);
 			Assert.True(task.IsFinished);
 		}
 
