@@ -39,9 +39,9 @@ namespace Shared.Assembly
                 {
                     path = Path.Combine(
                             sDir,
-                            GetAssemblyCompany(Assembly.GetEntryAssembly()) + "\\" +
-                            GetAssemblyTitle(Assembly.GetEntryAssembly())
-                        ) + "\\";
+                            GetAssemblyCompany(Assembly.GetEntryAssembly()),
+                            GetAssemblyTitle(Assembly.GetEntryAssembly()) + "\\"
+                        );
                 }
                 catch (Exception)
                 {
@@ -56,9 +56,9 @@ namespace Shared.Assembly
                     {
                         path = Path.Combine(
                                 sDir,
-                                GetAssemblyCompany(Assembly.GetCallingAssembly()) + "\\" +
-                                GetAssemblyTitle(Assembly.GetCallingAssembly())
-                            ) + "\\";
+                                GetAssemblyCompany(Assembly.GetCallingAssembly()),
+                                GetAssemblyTitle(Assembly.GetCallingAssembly()) + "\\"
+                            );
                     }
                 }
                 catch (Exception)
@@ -71,9 +71,9 @@ namespace Shared.Assembly
                     {
                         path = Path.Combine(
                                 sDir,
-                                GetAssemblyCompany(Assembly.GetExecutingAssembly()) + "\\" +
-                                GetAssemblyTitle(Assembly.GetExecutingAssembly())
-                            ) + "\\";
+                                GetAssemblyCompany(Assembly.GetExecutingAssembly()),
+                                GetAssemblyTitle(Assembly.GetExecutingAssembly()) + "\\"
+                            );
                     }
                 }
                 catch (Exception)
@@ -129,9 +129,9 @@ namespace Shared.Assembly
                 {
                     path = Path.Combine(
                             sDir,
-                            GetAssemblyCompany(Assembly.GetEntryAssembly()) + "\\" +
-                            GetAssemblyTitle(Assembly.GetEntryAssembly())
-                        ) + "\\";
+                            GetAssemblyCompany(Assembly.GetEntryAssembly()),
+                            GetAssemblyTitle(Assembly.GetEntryAssembly()) + "\\"
+                        );
                 }
                 catch (Exception)
                 {
@@ -143,9 +143,9 @@ namespace Shared.Assembly
                     {
                         path = Path.Combine(
                                 sDir,
-                                GetAssemblyCompany(Assembly.GetCallingAssembly()) + "\\" +
-                                GetAssemblyTitle(Assembly.GetCallingAssembly())
-                            ) + "\\";
+                                GetAssemblyCompany(Assembly.GetCallingAssembly()),
+                                GetAssemblyTitle(Assembly.GetCallingAssembly()) + "\\"
+                            );
                     }
                 }
                 catch (Exception)
@@ -158,9 +158,9 @@ namespace Shared.Assembly
                     {
                         path = Path.Combine(
                                 sDir,
-                                GetAssemblyCompany(Assembly.GetExecutingAssembly()) + "\\" +
-                                GetAssemblyTitle(Assembly.GetExecutingAssembly())
-                            ) + "\\";
+                                GetAssemblyCompany(Assembly.GetExecutingAssembly()),
+                                GetAssemblyTitle(Assembly.GetExecutingAssembly()) + "\\"
+                            );
                     }
                 }
                 catch (Exception)
@@ -174,10 +174,10 @@ namespace Shared.Assembly
 
                 try
                 {
+                    // The per-user folder keeps the ACL it inherits from the user's profile.
                     if (!Directory.Exists(path))
                     {
                         Directory.CreateDirectory(path);
-                        SetFullDirectoryPermissions(path);
                     }
                 }
                 catch (Exception)
@@ -235,7 +235,7 @@ namespace Shared.Assembly
                     if (string.IsNullOrEmpty(strFilename.Trim('\\')))
                         strFilename = GetAssemblyCompany(typeof(Paths).Assembly) + "\\";
 
-                    _TempPath = Path.Combine(sDir, strFilename);
+                    _TempPath = Path.Combine(sDir, strFilename.TrimStart('\\'));
                 }
 
                 return _TempPath;
