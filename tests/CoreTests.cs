@@ -101,7 +101,10 @@ namespace Tests
 			int after = count;
 			Thread.Sleep(150);
 			Assert.Equal(after, count);
-			new PeriodicTimer(() => Interlocked.Increment(ref count), TimeSpan.FromMilliseconds(300), TimeSpan.FromMilliseconds(20)).Dispose();
+			var pending = new PeriodicTimer(() => Interlocked.Increment(ref count), TimeSpan.FromMilliseconds(1500), TimeSpan.FromMilliseconds(20));
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			pending.Dispose();
+			Assert.InRange(watch.ElapsedMilliseconds, 0, 400);
 			Thread.Sleep(1000);
 			Assert.Equal(after, count);
 		}
@@ -219,15 +222,36 @@ namespace Tests
 				while (true)
 				{
 					control.Check();
-					await Task.Delay(10);
+					await Task.Delay(200);
 				}
 			});
 			task.TaskFinished += t => finished.Set();
 			new TaskManager().Enqueue(task);
 			Assert.True(started.Wait(5000));
-			task.AbortAsync().Wait(5000);
-			Assert.True(finished.Wait(5000));
+			Assert.True(task.AbortAsync().Wait(5000));
+			// AbortAsync returns only once the work has ended.
+			Assert.True(finished.IsSet);
 			Assert.True(task.IsAborted);
+		}
+
+		[Fact]
+		public void APostedTaskIsNotPostedAgainBeforeItsWorkBegins()
+		{
+			var manager = new TaskManager();
+			var started = new List<AbstractTask>();
+			var finished = new ManualResetEventSlim();
+			manager.TasksStarted += tasks =>
+			{
+				bool first;
+				lock (started) { first = started.Count == 0; started.AddRange(tasks); }
+				// A second scheduling pass at once, while the posted job still reads Waiting.
+				if (first) manager.StartTasks();
+			};
+			var task = new GenericTask("job", async (s, t, c) => await Task.Delay(200));
+			task.TaskFinished += t => finished.Set();
+			manager.Enqueue(task);
+			Assert.True(finished.Wait(10000));
+			Assert.Single(started);
 		}
 
 		[Fact]
@@ -245,6 +269,11 @@ namespace Tests
 			control.State = TaskState.Aborting;
 			Assert.ThrowsAny<OperationCanceledException>(() => control.Check());
 			Assert.Equal(TaskState.Aborted, new TaskControl(null, TaskState.Aborted).State);
+
+			var paused = new TaskControl(new CancellationTokenSource(), TaskState.Processing, null);
+			paused.State = TaskState.Paused;
+			Assert.True(Task.Run(() => paused.State = TaskState.Waiting).Wait(3000));
+			Assert.Equal(TaskState.Waiting, paused.State);
 		}
 
 		[Fact]
@@ -278,6 +307,15 @@ namespace Tests
 			Assert.Equal(3, last);
 			queue.ClearAndEnqueue(9);
 			Assert.Equal(1, queue.Count);
+
+			var full = new LimittedQueue<int>(1);
+			full.Enqueue(1);
+			var waiting = Task.Run(() => full.Enqueue(2));
+			Assert.False(waiting.Wait(200));
+			Assert.True(Task.Run(() => full.ClearAndEnqueue(3)).Wait(5000));
+			Assert.True(full.TryDequeue(out int kept));
+			Assert.Equal(3, kept);
+			Assert.True(waiting.Wait(5000));
 			queue.Dispose();
 			var ex = Assert.Throws<ObjectDisposedException>(() => queue.Enqueue(4));
 			Assert.Equal("LimittedQueue", ex.ObjectName);
@@ -314,8 +352,10 @@ namespace Tests
 		{
 			Assert.Equal(new Pair<int, string>(1, "a"), new Pair<int, string>(1, "a"));
 			Assert.True(new Pair<int>(1, 2) != new Pair<int>(2, 1));
-			Assert.Equal(new Triple<int>(1, 2, 3), Triple<int, int, int>.TryParse("1 2 3"));
+			Assert.Equal(new Triple<int, int, int>(1, 2, 3), Triple<int, int, int>.TryParse("1 2 3"));
 			Assert.NotEqual(new Triple<int>(1, 2, 3), new Triple<int>(1, 2, 4));
+			Assert.False(new Triple<int, int, int>(1, 2, 3).Equals(new Quadruple<int, int, int, int>(1, 2, 3, 4)));
+			Assert.False(new Quadruple<int, int, int, int>(1, 2, 3, 4).Equals(new Triple<int, int, int>(1, 2, 3)));
 			Assert.Equal(new Quadruple<int, int, int, int>(1, 2, 3, 4), Quadruple<int, int, int, int>.TryParse("1 2 3 4"));
 			Assert.Equal(new Sole<int>(5), Sole<int>.TryParse("5"));
 			Assert.Null(Triple<int, int, int>.TryParse("1 2"));
@@ -371,6 +411,26 @@ namespace Tests
 			Assert.Equal(new[] { "A" }, disposed);
 			cache.Dispose();
 			Assert.Equal(new[] { "A", "B" }, disposed);
+
+			int made = 0;
+			var shared = new ResourceCache<string>(2, r => { });
+			var gate = new Barrier(2);
+			Task.WaitAll(Enumerable.Range(0, 2).Select(i => Task.Run(() =>
+			{
+				gate.SignalAndWait();
+				shared.UseResource("x", () => { Interlocked.Increment(ref made); Thread.Sleep(100); return "X"; }, r => { });
+			})).ToArray());
+			Assert.Equal(1, made);
+		}
+
+		[Fact]
+		public void ReferenceEqualityComparerFindsAKeyWhoseValueChanged()
+		{
+			var key = new Pair<int, int>(1, 2);
+			var set = new HashSet<Pair<int, int>>(new ReferenceEqualityComparer<Pair<int, int>>()) { key };
+			key.V1 = 5;
+			Assert.True(set.Contains(key));
+			Assert.False(set.Contains(new Pair<int, int>(5, 2)));
 		}
 
 		[Fact]
@@ -384,6 +444,13 @@ namespace Tests
 			local.DisposeThreadData();
 			Assert.NotSame(first, local.Val);
 			Assert.Equal(2, made);
+
+			// Data registered for the thread is disposed by its cleanup once, not by later ones.
+			CoreTools.ThreadLocalInstances.Value.Add(local);
+			CoreTools.CleanupThreadLocal();
+			var second = local.Val;
+			CoreTools.CleanupThreadLocal();
+			Assert.Same(second, local.Val);
 		}
 
 		[Fact]
@@ -402,6 +469,9 @@ namespace Tests
 			Assert.Equal(25, tween.Calculate(TimeSpan.FromMilliseconds(250)), 6);
 			tween.Animation = new Pair<TweenTransition, TweenEquation?>(TweenTransition.Quad, null);
 			Assert.Equal(TweenTransition.Linear, tween.Animation.V1);
+
+			var linear = Animation.Resolve(new Pair<TweenTransition, TweenEquation?>(TweenTransition.Linear, null));
+			Assert.Equal(100, tween.CalculateFromPrevious(TimeSpan.FromMilliseconds(500), TimeSpan.FromMilliseconds(1000), TimeSpan.FromMilliseconds(1000), 50, 100, linear), 6);
 		}
 
 		[Fact]
@@ -497,6 +567,20 @@ namespace Tests
 			Assert.Equal("hello", new StreamString(memory).ReadString());
 			Assert.Null(new StreamString(memory).ReadString());
 			Assert.Equal(new[] { "a", "b" }, StreamString.Split(StreamString.Join("a", "b")));
+
+			writer.WriteString("world");
+			var trickle = new StreamString(new TrickleStream(memory.ToArray()));
+			Assert.Equal("hello", trickle.ReadString());
+			Assert.Equal("world", trickle.ReadString());
+		}
+
+		/// <summary>
+		/// Returns at most three bytes a read, as a pipe may.
+		/// </summary>
+		private class TrickleStream : MemoryStream
+		{
+			public TrickleStream(byte[] data) : base(data) { }
+			public override int Read(byte[] buffer, int offset, int count) { return base.Read(buffer, offset, Math.Min(count, 3)); }
 		}
 
 		[Fact]

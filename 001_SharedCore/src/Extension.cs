@@ -349,6 +349,8 @@ namespace Shared.Core
 			{
 				data.DisposeThreadData();
 			}
+			// A pool thread runs later jobs too, which must not dispose this data again.
+			ThreadLocalInstances.Value.Clear();
 		}
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]

@@ -166,7 +166,11 @@ namespace Shared.Core.Common
             // Cancellation is requested before WorkAsync runs, so the token-based checks in that
             // run already see it.
             _cancelTask.Cancel();
-            await WorkAsync().ConfigureAwait(false);
+            // A run in flight is awaited itself, since WorkAsync returns at once for it.
+            Task task;
+            lock (_lckAccess)
+                task = _task;
+            await (task ?? WorkAsync()).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -27,5 +27,7 @@ public override long Position { get { throw new NotImplementedException(); } set
 public override long Seek(long offset, SeekOrigin origin) { throw new NotImplementedException(); }
 public override void SetLength(long value) {
 throw new NotImplementedException(); }
+// Streams not yet read to their end are disposed with this one.
+protected override void Dispose(bool disposing) { if (disposing) while (_streams.Count > 0) _streams.Dequeue().Dispose(); base.Dispose(disposing); }
 public override void Write(byte[] buffer, int offset, int count) {
 throw new NotImplementedException(); } } }

@@ -206,7 +206,13 @@ namespace Shared.Core.Common
 			{
 				_queue.Clear();
 				_eventItemRemoved.Set();
-				Enqueue(item);
+				// The cleared queue has room, so the item is added here: taking the enqueue lock
+				// while holding this one could deadlock with a waiting Enqueue.
+				if (_bDisposed)
+				{
+					throw new ObjectDisposedException(Strings.LimittedQueue);
+				}
+				_queue.AddLast(item);
 			}
 		}
 

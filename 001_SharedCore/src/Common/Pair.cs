@@ -55,6 +55,8 @@ namespace Shared.Core.Common
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
+            if (other.GetType() != GetType())
+                return false;
             // Default comparers treat two nulls as equal and never throw on a null value.
             return EqualityComparer<TVal1>.Default.Equals(V1, other.V1) && EqualityComparer<TVal2>.Default.Equals(V2, other.V2);
         }
@@ -170,9 +172,9 @@ namespace Shared.Core.Common
 
         public override bool Equals(object obj)
         {
-            // Anything that is not a Triple of the same type arguments falls back to the Pair
-            // check, which then fails on the exact type test.
-            if (!(obj is Triple<T1, T2, T3> pp))
+            // Anything that is not of this exact type, a Quadruple among them, falls back to the
+            // Pair check, which then fails on the exact type test.
+            if (!(obj is Triple<T1, T2, T3> pp) || obj.GetType() != GetType())
                 return base.Equals(obj);
 
             // Uses each value's own Equals, so a value type compares by value and a reference type

@@ -96,6 +96,9 @@ namespace Shared.Core.Common
 
             lock (_lckSync)
             {
+                // A run still pending is brought forward, so it skips the job and ends at once.
+                try { _timer?.Change(TimeSpan.Zero, _spanInfinite); }
+                catch (ObjectDisposedException) { }
                 // Waits up to 500 ms for a run in progress to finish, then returns whether or not
                 // it has.
                 _evIdle.WaitOne(TimeSpan.FromMilliseconds(500));

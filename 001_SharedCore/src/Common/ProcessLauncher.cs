@@ -373,9 +373,10 @@ namespace Shared.Core.Common
                         int exitCode = 0;
                         try
                         {
-                            if (_proc != null)
+                            // The process that raised the event, even once _proc is cleared.
+                            if (sender is Process proc)
                             {
-                                exitCode = _proc.ExitCode;
+                                exitCode = proc.ExitCode;
                             }
                         }
                         catch (Exception)
@@ -408,9 +409,9 @@ namespace Shared.Core.Common
                     int exitCode = 0;
                     try
                     {
-                        if (_proc != null)
+                        if (sender is Process proc)
                         {
-                            exitCode = _proc.ExitCode;
+                            exitCode = proc.ExitCode;
                         }
                     }
                     catch (Exception)

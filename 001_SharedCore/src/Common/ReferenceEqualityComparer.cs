@@ -31,9 +31,8 @@ namespace Shared.Core.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetHashCode(T obj)
         {
-            // Calls the type's own GetHashCode, which may differ from identity hashing, and throws
-            // on a null obj.
-            return obj.GetHashCode();
+            // Identity hashing, whatever the type's own GetHashCode does; a null obj gives 0.
+            return RuntimeHelpers.GetHashCode(obj);
         }
     }
 }

@@ -37,12 +37,17 @@ namespace Shared.Core.Common
             {
                 try
                 {
-                    if (!_dicResources.TryGetValue(strName, out entry))
+                    // The lookup and the creation are one step under the lock, so concurrent
+                    // callers create a name once.
+                    lock (_lstResources)
                     {
-                        entry = (createResource(), new SemaphoreSlim(1));
-                        if (entry.resource != null)
+                        if (!_dicResources.TryGetValue(strName, out entry))
                         {
-                            _dicResources[strName] = entry;
+                            entry = (createResource(), new SemaphoreSlim(1));
+                            if (entry.resource != null)
+                            {
+                                _dicResources[strName] = entry;
+                            }
                         }
                     }
                 }
@@ -69,34 +74,38 @@ namespace Shared.Core.Common
             }
             finally
             {
-                // Moves the name to the end of the recency list, so index 0 is always the oldest.
-                _lstResources.Remove(strName);
-                _lstResources.Add(strName);
-                // Example: with size 2 and names A, B, C used in turn, using C evicts A.
-                while (_dicResources.Count > _iCacheSize)
+                lock (_lstResources)
                 {
-                    (T resource, SemaphoreSlim cs) dumpResource;
-                    string strDumpKey = _lstResources[0];
-                    if (_dicResources.TryGetValue(strDumpKey, out dumpResource))
+                    // Moves the name to the end of the recency list, so index 0 is always the
+                    // oldest.
+                    _lstResources.Remove(strName);
+                    _lstResources.Add(strName);
+                    // Example: with size 2 and names A, B, C used in turn, using C evicts A.
+                    while (_dicResources.Count > _iCacheSize)
                     {
-                        _dicResources.Remove(strDumpKey);
+                        (T resource, SemaphoreSlim cs) dumpResource;
+                        string strDumpKey = _lstResources[0];
+                        if (_dicResources.TryGetValue(strDumpKey, out dumpResource))
+                        {
+                            _dicResources.Remove(strDumpKey);
 
 
-                        // Waiting on the semaphore lets a caller still using the resource finish
-                        // before it is disposed.
-                        dumpResource.cs.Wait();
-                        try
-                        {
-                            _disposeResource(dumpResource.resource);
+                            // Waiting on the semaphore lets a caller still using the resource
+                            // finish before it is disposed.
+                            dumpResource.cs.Wait();
+                            try
+                            {
+                                _disposeResource(dumpResource.resource);
+                            }
+                            finally
+                            {
+                                dumpResource.cs.Release();
+                            }
                         }
-                        finally
-                        {
-                            dumpResource.cs.Release();
-                        }
+                        // Runs even when the name is no longer cached, so stale names cannot stall
+                        // eviction.
+                        _lstResources.RemoveAt(0);
                     }
-                    // Runs even when the name is no longer cached, so stale names cannot stall
-                    // eviction.
-                    _lstResources.RemoveAt(0);
                 }
             }
         }

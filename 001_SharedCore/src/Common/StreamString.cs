@@ -60,7 +60,18 @@ namespace Shared.Core.Common
 			}
 
 			byte[] inBuffer = new byte[iLength];
-			ioStream.Read(inBuffer, 0, iLength);
+			// A pipe or network stream may return fewer bytes than asked for; the end of the
+			// stream within the string returns null.
+			int iRead = 0;
+			while (iRead < iLength)
+			{
+				int iCount = ioStream.Read(inBuffer, iRead, iLength - iRead);
+				if (iCount <= 0)
+				{
+					return null;
+				}
+				iRead += iCount;
+			}
 			return streamEncoding.GetString(inBuffer);
 		}
 
@@ -77,9 +88,10 @@ namespace Shared.Core.Common
 		{
 			byte[] outBuffer = this.streamEncoding.GetBytes(outString);
 			int iLength = outBuffer.Length;
+			// Cut to an even length, so no UTF-16 character is split.
 			if (iLength > UInt16.MaxValue)
 			{
-				iLength = (int)UInt16.MaxValue;
+				iLength = (int)UInt16.MaxValue - 1;
 			}
 
 			this.ioStream.WriteByte((byte)(iLength / 256));
@@ -87,7 +99,7 @@ namespace Shared.Core.Common
 			this.ioStream.Write(outBuffer, 0, iLength);
 			this.ioStream.Flush();
 
-			return outBuffer.Length + 2;
+			return iLength + 2;
 		}
 
 		/// <summary>

@@ -53,7 +53,6 @@ namespace Shared.Core.Common
                         case TaskState.Pending:
                         case TaskState.Initializing:
                         case TaskState.Waiting:
-                            Check();
                             _state = value;
                             _stateBeforePause = null;
                             break;

@@ -82,6 +82,7 @@ namespace Shared.Core.Common
         private readonly ActionBlock<AbstractTask>  _initTasks;
         private readonly ActionBlock<AbstractTask>  _workTasks;
         private readonly List<AbstractTask>         _Tasks;
+        private readonly HashSet<AbstractTask>      _postedTasks;
 
         private readonly TaskLauncherOptions _taskLauncherOptions;
 
@@ -118,6 +119,7 @@ namespace Shared.Core.Common
         public TaskManager()
         {
             _Tasks = new List<AbstractTask>();
+            _postedTasks = new HashSet<AbstractTask>();
 
             // Each prepared job triggers a scheduling pass, so a job becomes eligible for starting
             // only after InitializeAsync completes.
@@ -188,6 +190,7 @@ namespace Shared.Core.Common
                     _Tasks.Add(task);
                 }
                 _workTasks.Post(task);
+                _postedTasks.Add(task);
             }
             TasksStarted.Fire(new[] { task });
         }
@@ -206,12 +209,15 @@ namespace Shared.Core.Common
                 // determine already running tasks
                 foreach(var task in _Tasks)
                 {
-                    if (task.IsWaiting)
+                    // A posted job reads Waiting until its work begins; it counts as running, so
+                    // it is not posted again and blocks what the strategy forbids.
+                    bool bPosted = _postedTasks.Contains(task) && task.TaskControl.State == TaskState.Waiting;
+                    if (task.IsWaiting && !bPosted)
                     {
                         waitingTasks.Add(task);
                         continue;
                     }
-                    if (!task.HasStarted || task.IsFinished)
+                    if (!bPosted && (!task.HasStarted || task.IsFinished))
                         continue;
                     // When paused jobs are skipped, they do not block waiting jobs of their kind
                     // or, under Single, any job.
@@ -227,6 +233,7 @@ namespace Shared.Core.Common
                         continue;
 
                     _workTasks.Post(task);
+                    _postedTasks.Add(task);
                     // Counting a job as running as soon as it is posted keeps this pass from
                     // starting a second job that the strategy forbids, for example a second
                     // waiting job under Single.
@@ -247,6 +254,7 @@ namespace Shared.Core.Common
                 // Each job triggers one rescheduling when it finishes; the handler is removed so a
                 // repeated finish event does not schedule again.
                 task.TaskFinished -= TaskOnTaskFinished;
+                _postedTasks.Remove(task);
             }
             StartTasks();
         }

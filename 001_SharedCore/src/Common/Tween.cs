@@ -245,10 +245,10 @@ namespace Shared.Core.Common
                 double fEnd0 = anim(fToMs, 0, 1, fDur);
 
                 // Remaining distance divided by the progress still left at tsFrom, times the
-                // progress at tsTo. Example: prev 50, end 100, progress 0.5 at tsFrom and 0.75 at
-                // tsTo gives 50 / 0.5 * 0.75 + 50 = 125. If tsFrom has reached the end of the
-                // curve, the divisor is zero.
-                return (fEnd - fStart) / (1 - fStart0) * fEnd0 + fStart;
+                // progress gained from tsFrom to tsTo. Example: prev 50, end 100, progress 0.5 at
+                // tsFrom and 0.75 at tsTo gives 50 / 0.5 * 0.25 + 50 = 75. If tsFrom has reached
+                // the end of the curve, the divisor is zero.
+                return (fEnd - fStart) / (1 - fStart0) * (fEnd0 - fStart0) + fStart;
             });
         }
     }

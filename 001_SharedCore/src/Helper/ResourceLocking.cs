@@ -127,6 +127,7 @@ namespace Shared.Core.Helper
 
             //Wait for all other readers
             mreISafe?.WaitOne();
+            mreISafe?.Dispose();
 
             return _createFileLock(uri);
         }

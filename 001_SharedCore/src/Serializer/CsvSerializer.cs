@@ -137,8 +137,12 @@ namespace Shared.Core.Serializer
 					}
 				}
 			}
-			// A row is yielded only on a line end, so this yields leftovers when the input ends
-			// inside a quoted column.
+			// A row is yielded only on a line end, so this yields leftovers, the pending column
+			// with them, when the input ends inside a quoted column.
+			if (bInQuotes)
+			{
+				row.Add(strColumn);
+			}
 			if (row.Count > 0)
 			{
 				yield return row;

@@ -19,7 +19,7 @@ namespace Shared.Core.Utils
 		{
 			// Both slash kinds become dots and edge dots are trimmed, so "/res/" and "res" yield
 			// the same segment.
-			string text = strSegment.Replace('/', '.').Replace('\\', '.').Trim(new char[]
+			string text = strSegment?.Replace('/', '.').Replace('\\', '.').Trim(new char[]
 			{
 				'.'
 			});

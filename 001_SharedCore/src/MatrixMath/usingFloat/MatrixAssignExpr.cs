@@ -16,7 +16,7 @@ namespace Shared.Core.MatrixMath.usingFloat
       expr = e;
       size = expr.Size;
       OpSize s = m.Size;
-      if (s.rows < size.rows && s.cols < size.cols)
+      if (s.rows < size.rows || s.cols < size.cols)
         throw new SizeMismatchException("Size mismatch in assignment.");
     }
 
