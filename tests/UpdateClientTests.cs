@@ -146,5 +146,64 @@ namespace Tests
 			Assert.StartsWith("No new version available.", message);
 			Assert.DoesNotContain("Never", message);
 		}
+
+		[Fact]
+		public void TheFallbackDownloadReadsToTheEndOfTheAnswerAndRefusesAShortOne()
+		{
+			var server = new System.Net.HttpListener();
+			server.Prefixes.Add("http://localhost:18732/");
+			server.Start();
+			var serving = System.Threading.Tasks.Task.Run(() =>
+			{
+				// Each first answer fails the WebClient. The fallback's first answer has no length,
+				// its second ends 10000 bytes short of the length it reports.
+				for (int i = 0; i < 4; i++)
+				{
+					var context = server.GetContext();
+					if (i % 2 == 0)
+						context.Response.StatusCode = 500;
+					else
+					{
+						if (i == 1)
+							context.Response.SendChunked = true;
+						else
+							context.Response.ContentLength64 = 20000;
+						for (int part = 0; part < 10; part++)
+							context.Response.OutputStream.Write(new byte[1000], 0, 1000);
+						if (i == 3)
+						{
+							context.Response.OutputStream.Flush();
+							Thread.Sleep(300);
+							context.Response.Abort();
+							continue;
+						}
+					}
+					context.Response.Close();
+				}
+			});
+			string error = null;
+			foreach (var expected in new[] { DialogResult.OK, DialogResult.Cancel })
+			{
+				string target = Path.Combine(_service.Folder, "fallback-" + expected + ".bin");
+				UiHelper.AnswerSaveDialog("setup.bin", target);
+				UiHelper.Answer<TemplateMessageBox>(box =>
+				{
+					error = UiHelper.Find<MemoEdit>(box, "_textDescription").Text;
+					UiHelper.Find<SimpleButton>(box, "_btnRight").PerformClick();
+				});
+				// Ends a download that never finishes.
+				UiHelper.Answer<Shared.UpdateClient.Forms.DownloadProgressForm>(form => form.Close(), 15000);
+				using (var form = new Shared.UpdateClient.Forms.DownloadProgressForm("http://localhost:18732/download/setup.bin"))
+					Assert.Equal(expected, form.ShowDialog());
+				if (expected == DialogResult.OK)
+				{
+					Assert.Null(error);
+					Assert.Equal(10000, new FileInfo(target).Length);
+				}
+			}
+			Assert.StartsWith("Download failed!", error);
+			Assert.True(serving.Wait(5000));
+			server.Stop();
+		}
 	}
 }

@@ -141,11 +141,12 @@ namespace Shared.UpdateClient.Client
 			_ctrlParent = ctrlParent;
 
 			_bWebViewerMode = bWebViewerMode;
-			_bMultiArchitectureMode = bMultiArchitectureMode;
 			_bManualSetupRequired = bManualSetupRequired;
 			// The settings are re-read now that ProductId is set, because settings are looked up
 			// per product.
 			InitSettings(bAutomaticUpdateDefaultValue);
+			// Stored after InitSettings, which resets it.
+			_bMultiArchitectureMode = bMultiArchitectureMode;
 			
 			// A stored AutomaticUpdate of false suppresses the check. So does bForceNoCheck.
 			if (_Settings.AutomaticUpdate && !bForceNoCheck)

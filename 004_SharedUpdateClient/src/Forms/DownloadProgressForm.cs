@@ -44,11 +44,13 @@ namespace Shared.UpdateClient.Forms
 						Byte[] buffer = new Byte[4096];
 						long totalDownloaded = 0;
 						Stream stream = response.GetResponseStream();
+						long readed;
 						do
 						{
-							// The loop stops once totalDownloaded reaches the reported length.
-							// Progress is shown in MB: 5242880 bytes displays as "5 MB".
-							long readed = stream.Read(buffer, 0, buffer.Length);
+							// The loop stops once totalDownloaded reaches the reported length, or,
+							// without one (-1), at the end of the stream. Progress is shown in MB:
+							// 5242880 bytes displays as "5 MB".
+							readed = stream.Read(buffer, 0, buffer.Length);
 							var output = new byte[readed];
 							Array.Copy(buffer, output, readed);
 							fileStream.Write(output, 0, output.Length);
@@ -58,7 +60,10 @@ namespace Shared.UpdateClient.Forms
 							float fProgress = ((float)totalDownloaded / 1048576f);
 
 							OnDownloadProgressChanged(fProgress);
-						} while (totalDownloaded < total);
+						} while (readed > 0 && (total < 0 || totalDownloaded < total));
+						// The connection closed before the reported length arrived.
+						if (totalDownloaded < total)
+							throw new Exception("Download failed!");
 					}
 					OnDownloadFileCompleted(null);
 				}
