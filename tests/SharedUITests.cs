@@ -110,6 +110,67 @@ namespace Tests
 				TemplateMessageBox.FireFoxMode = false;
 			}
 		}
+
+		[Fact]
+		public void CallsFromAWorkerThreadBuildTheBoxOnTheOwnersThread()
+		{
+			using (var owner = new Form())
+			{
+				owner.Show();
+				DialogResultArgs closedWith = null;
+				// Custom captions are measured in the constructor, which creates the window.
+				System.Threading.Tasks.Task.Run(() => TemplateMessageBox.Show(owner, "T", "Worker", null, MessageBoxButtons.OKCancel, (s, a) => closedWith = a, new[] { "Go", "Stay" }));
+				Assert.True(UiHelper.WaitFor(() => Application.OpenForms.OfType<TemplateMessageBox>().Any(b => b.Visible)));
+				var box = Application.OpenForms.OfType<TemplateMessageBox>().Last(b => b.Visible);
+				Assert.False(box.InvokeRequired);
+				UiHelper.Find<SimpleButton>(box, "_btnMiddle").PerformClick();
+				Assert.True(UiHelper.WaitFor(() => closedWith != null));
+				Assert.Equal(DialogResult.OK, closedWith.Result);
+
+				TemplateMessageBox.FireFoxMode = true;
+				try
+				{
+					int uiThread = System.Threading.Thread.CurrentThread.ManagedThreadId, loadedOn = 0;
+					var shown = System.Threading.Tasks.Task.Run(() => TemplateMessageBox.ShowDialog(owner, "T", "Worker in FireFoxMode", null, MessageBoxButtons.OK,
+						null, null, true, b => loadedOn = System.Threading.Thread.CurrentThread.ManagedThreadId));
+					Assert.True(UiHelper.WaitFor(() => shown.IsCompleted && loadedOn != 0));
+					Assert.Null(shown.Result);
+					Assert.Equal(uiThread, loadedOn);
+					UiHelper.Find<SimpleButton>(Application.OpenForms.OfType<TemplateMessageBox>().Last(b => b.Visible), "_btnRight").PerformClick();
+				}
+				finally
+				{
+					TemplateMessageBox.FireFoxMode = false;
+				}
+			}
+		}
+
+		[Fact]
+		public void FireFoxModeShowsTheFeedbackFormAgainAfterItWasClosed()
+		{
+			TemplateMessageBox.FireFoxMode = true;
+			try
+			{
+				using (var owner = new Form())
+				{
+					owner.Show();
+					TemplateMessageBox.ShowDialog(owner, "Error", new InvalidOperationException("broken"));
+					var box = Application.OpenForms.OfType<TemplateMessageBox>().Last(b => b.Visible);
+					var feedbackButton = UiHelper.Find<SimpleButton>(box, "_btnMiddle");
+					feedbackButton.PerformClick();
+					var feedback = Application.OpenForms.OfType<Shared.FeedbackClient.Forms.FeedbackForm>().Last();
+					feedback.Close();
+					feedbackButton.PerformClick();
+					Assert.True(feedback.Visible);
+					feedback.Dispose();
+					UiHelper.Find<SimpleButton>(box, "_btnRight").PerformClick();
+				}
+			}
+			finally
+			{
+				TemplateMessageBox.FireFoxMode = false;
+			}
+		}
 	}
 
 	public class ProgressLogFormTests : UiTest

@@ -86,7 +86,7 @@ namespace Shared.UI.Forms
 
 			// Reaching the maximum switches a marquee bar to continuous so it reads as finished.
 			if(_progressBar.Value >= _progressBar.Maximum)
-				_progressBar.Style = ProgressBarStyle.Continuous;
+				_progressBar.Style = _progressBarStyle = ProgressBarStyle.Continuous;
 		}
 	}
 }

@@ -37,8 +37,8 @@ namespace Shared.UI.Forms
 
 		/// <summary>
 		/// Always modeless and returns at once. The result reaches the caller only through
-		/// delOnClosed. For a cross-thread owner the box is built on the calling thread, but Show
-		/// runs on the owner's thread through BeginInvoke.
+		/// delOnClosed. For a cross-thread owner the box is built and shown on the owner's thread
+		/// through BeginInvoke.
 		/// </summary>
 		public static void Show( IWin32Window owner, string strTitle, string strDescription,
 			Icon icon = null, MessageBoxButtons buttons = MessageBoxButtons.OK,
@@ -50,22 +50,22 @@ namespace Shared.UI.Forms
 				icon = SystemIcons.Information;
 			}
 
-			var box = new TemplateMessageBox( owner, strTitle, strDescription, icon, buttons, delOnClosed,
+			Func<TemplateMessageBox> newBox = () => new TemplateMessageBox( owner, strTitle, strDescription, icon, buttons, delOnClosed,
 				arrButtonsText, bAutoConfirmVisible: false, bAutoTextSize: bAutoTextSize, exception: ex );
 			if ( owner == null )
 			{
-				box.Show();
+				newBox().Show();
 			}
 			else
 			{
 				var control = owner as Control;
 				if ( control != null && control.InvokeRequired )
 				{
-					control.BeginInvoke( new MethodInvoker( () => box.Show( owner ) ) );
+					control.BeginInvoke( new MethodInvoker( () => newBox().Show( owner ) ) );
 				}
 				else
 				{
-					box.Show( owner );
+					newBox().Show( owner );
 				}
 			}
 		}
@@ -125,8 +125,9 @@ namespace Shared.UI.Forms
 			}
 
 			// In this mode the box is modeless and null is always returned, so delOnClosed is the
-			// only way to learn which button was pressed.
-			if ( FireFoxMode )
+			// only way to learn which button was pressed. A call from a worker thread first goes to
+			// the owner's UI thread below.
+			if ( FireFoxMode && !( owner is Control ctrlOwner && ctrlOwner.InvokeRequired ) )
 			{
 				var box = new TemplateMessageBox( owner, strTitle, strDescription, icon, buttons, delOnClosed,
 					arrButtonsText, bAutoConfirmVisible: false, bAutoTextSize: bAutoTextSize, exception: ex );
@@ -205,12 +206,15 @@ namespace Shared.UI.Forms
 				dlgBox.TopMost = true;
 			}
 
-			if ( owner == null )
+			using ( dlgBox )
 			{
-				return dlgBox.ShowDialog();
-			}
+				if ( owner == null )
+				{
+					return dlgBox.ShowDialog();
+				}
 
-			return dlgBox.ShowDialog( owner );
+				return dlgBox.ShowDialog( owner );
+			}
 		}
 
 		/// <summary>
@@ -625,6 +629,16 @@ namespace Shared.UI.Forms
 							// not allow to close message box on feedback
 							_btnMiddle.DialogResult = DialogResult.None;
 							_btnMiddle.Click += OpenFeedbackForm;
+							// Closed by its user, the modeless form of FireFoxMode is hidden, as
+							// ShowDialog leaves a modal one, so the button can show it again.
+							feedbackForm.FormClosing += ( s, e ) =>
+							{
+								if ( !feedbackForm.Modal && e.CloseReason == CloseReason.UserClosing )
+								{
+									e.Cancel = true;
+									feedbackForm.Hide();
+								}
+							};
 						}
 					}
 				}

@@ -83,7 +83,7 @@ namespace Shared.UI.Forms
 			{
 				Point pt = _sender.PointToScreen(Point.Empty);
 				Point ptTb = _textBox.PointToScreen(Point.Empty);
-				Point ptForm = this.PointToScreen(Point.Empty);
+				Point ptForm = this.Location;
 				this.Left = pt.X - (ptTb.X - ptForm.X);
 				this.Top = pt.Y - (ptTb.Y - ptForm.Y);
 			}
