@@ -262,11 +262,12 @@ namespace MELLAZO.XmlValidator
 					MessageBoxButtons.YesNo);
 
 				// The thread is checked again because it may have finished while the question
-				// dialog was open.
-				if (result.HasValue && result.Value == DialogResult.Yes && _threadValidation != null)
+				// dialog was open; it is read once, as the worker clears the field when it ends.
+				Thread thread = _threadValidation;
+				if (result.HasValue && result.Value == DialogResult.Yes && thread != null)
 				{
 					/// Cancel validation ...
-					_threadValidation.Abort();
+					thread.Abort();
 				}
 			}
 			else
