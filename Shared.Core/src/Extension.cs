@@ -35,7 +35,7 @@ namespace Shared.Core
 			CoreTools.InitializeDefaultLogger();
 			// A Type passed as sender is used as is, so static callers can pass typeof(X). Null
 			// falls back to the CoreTools logger.
-			Type senderType = sender is Type ? sender as Type : sender?.GetType() ?? typeof(CoreTools);
+			Type senderType = sender as Type ?? sender?.GetType() ?? typeof(CoreTools);
 			return LogManager.GetLogger(senderType);
 		}
 
@@ -89,9 +89,9 @@ namespace Shared.Core
 			logger.Error(ex.Message, ex);
 			// A ReflectionTypeLoadException hides its real causes in LoaderExceptions, so each one
 			// is logged separately.
-			if (ex.InnerException is ReflectionTypeLoadException)
+			if (ex.InnerException is ReflectionTypeLoadException loadException)
 			{
-				foreach (var exception in ((ReflectionTypeLoadException)ex.InnerException).LoaderExceptions)
+				foreach (var exception in loadException.LoaderExceptions)
                 {
                     logger.Error(exception.Message, exception);
                 }
@@ -209,10 +209,10 @@ namespace Shared.Core
 
 			// List<T>.AddRange is used when possible so the list grows in one step instead of once
 			// per item.
-			var list1 = list as List<T>;
-			if (list1 != null)
+			var concreteList = list as List<T>;
+			if (concreteList != null)
 			{
-				list1.AddRange(items);
+				concreteList.AddRange(items);
 				return;
 			}
 

@@ -2,10 +2,10 @@ using System.Data;
 using System.Xml.Serialization;
 
 namespace Shared.Core.Common
-{public class Freezable : IFreezable {private volatile bool b_isFrozen;
-protected Freezable() { b_isFrozen=false; }
-[XmlIgnore] public bool IsFrozen { get { return b_isFrozen; } }
-public virtual void Freeze() { b_isFrozen=true; }
+{public class Freezable : IFreezable {private volatile bool _bIsFrozen;
+protected Freezable() { _bIsFrozen=false; }
+[XmlIgnore] public bool IsFrozen { get { return _bIsFrozen; } }
+public virtual void Freeze() { _bIsFrozen=true; }
 /// <summary>
 /// Assigns only while not frozen. Once frozen, any assignment through here throws
 /// ReadOnlyException.

@@ -67,22 +67,22 @@ namespace Shared.Core.Common
         Pair<TweenTransition, TweenEquation?> Animation { get; set; }
 
         /// <summary>
-        /// Gets the tweenStx state.
+        /// Gets the tween state.
         /// </summary>
         TweenState State { get; }
 
         /// <summary>
-        /// Pauses the tweenStx.
+        /// Pauses the tween.
         /// </summary>
         void Pause();
 
         /// <summary>
-        /// Resumes the tweenStx.
+        /// Resumes the tween.
         /// </summary>
         void Resume();
 
         /// <summary>
-        /// Stops the tweenStx.
+        /// Stops the tween.
         /// </summary>
         /// <param name="stopBehavior">Defines the behavior of the stop operation.</param>
         void Stop(StopBehavior stopBehavior);

@@ -23,7 +23,7 @@ namespace Shared.Core.Common
             {
                 // The null-conditional reads the field once, so a concurrent unsubscribe cannot
                 // null it between the check and the call.
-                _PropertyChanged?.Invoke(
+                _propertyChanged?.Invoke(
                    this,
                    new PropertyChangedEventArgs(propertyName)
                    );
@@ -38,7 +38,7 @@ namespace Shared.Core.Common
             }
         }
 
-        private PropertyChangedEventHandler _PropertyChanged;
+        private PropertyChangedEventHandler _propertyChanged;
         public event PropertyChangedEventHandler PropertyChanged
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -47,13 +47,13 @@ namespace Shared.Core.Common
                 // Lock-free subscribe: combine onto a snapshot and publish only if the field still
                 // holds that snapshot, otherwise retry with the newer list, so concurrent adds
                 // never drop a handler.
-                PropertyChangedEventHandler original = this._PropertyChanged;
+                PropertyChangedEventHandler original = _propertyChanged;
                 PropertyChangedEventHandler comparand;
                 do
                 {
                     comparand = original;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
-                    original = Interlocked.CompareExchange(ref this._PropertyChanged, value2, comparand);
+                    PropertyChangedEventHandler combined = (PropertyChangedEventHandler)Delegate.Combine(comparand, value);
+                    original = Interlocked.CompareExchange(ref _propertyChanged, combined, comparand);
                 }
                 while ( original != comparand );
             }
@@ -62,13 +62,13 @@ namespace Shared.Core.Common
             {
                 // Same compare-and-swap loop as add; removing a handler that is not subscribed
                 // leaves the list unchanged and the loop exits on the first pass.
-                PropertyChangedEventHandler original = this._PropertyChanged;
+                PropertyChangedEventHandler original = _propertyChanged;
                 PropertyChangedEventHandler comparand;
                 do
                 {
                     comparand = original;
-                    PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
-                    original = Interlocked.CompareExchange(ref this._PropertyChanged, value2, comparand);
+                    PropertyChangedEventHandler remaining = (PropertyChangedEventHandler)Delegate.Remove(comparand, value);
+                    original = Interlocked.CompareExchange(ref _propertyChanged, remaining, comparand);
                 }
                 while ( original != comparand );
             }

@@ -81,7 +81,7 @@ namespace Shared.Core.Common
 
         private readonly ActionBlock<AbstractTask>  _initTasks;
         private readonly ActionBlock<AbstractTask>  _workTasks;
-        private readonly List<AbstractTask>         _Tasks;
+        private readonly List<AbstractTask>         _tasks;
         private readonly HashSet<AbstractTask>      _postedTasks;
 
         private readonly TaskLauncherOptions _taskLauncherOptions;
@@ -98,9 +98,9 @@ namespace Shared.Core.Common
         {
             get
             {
-                lock (_Tasks)
+                lock (_tasks)
                 {
-                    return _Tasks.ToList();
+                    return _tasks.ToList();
                 }
             }
         }
@@ -118,7 +118,7 @@ namespace Shared.Core.Common
 
         public TaskManager()
         {
-            _Tasks = new List<AbstractTask>();
+            _tasks = new List<AbstractTask>();
             _postedTasks = new HashSet<AbstractTask>();
 
             // Each prepared job triggers a scheduling pass, so a job becomes eligible for starting
@@ -132,7 +132,7 @@ namespace Shared.Core.Common
             // Unbounded parallelism lets all jobs prepare at once; EnsureOrdered has no effect on
             // an ActionBlock, which produces no output.
             _initTasks      = new ActionBlock<AbstractTask>(actionInit, 
-                new ExecutionDataflowBlockOptions { MaxDegreeOfParallelism = -1, EnsureOrdered = true });
+                new ExecutionDataflowBlockOptions { MaxDegreeOfParallelism = DataflowBlockOptions.Unbounded, EnsureOrdered = true });
 
             // The work block only runs jobs; which jobs may run is decided in StartTasks, so
             // whatever is posted here starts at once.
@@ -142,7 +142,7 @@ namespace Shared.Core.Common
             };
 
             _workTasks      = new ActionBlock<AbstractTask>(actionWork,
-                new ExecutionDataflowBlockOptions { MaxDegreeOfParallelism = -1, EnsureOrdered = true });
+                new ExecutionDataflowBlockOptions { MaxDegreeOfParallelism = DataflowBlockOptions.Unbounded, EnsureOrdered = true });
 
             _taskLauncherOptions = new TaskLauncherOptions
             {
@@ -182,12 +182,12 @@ namespace Shared.Core.Common
         /// </summary>
         public void Start(AbstractTask task)
         {
-            lock (_Tasks)
+            lock (_tasks)
             {
-                if(!_Tasks.Contains(task))
+                if(!_tasks.Contains(task))
                 {
                     task.TaskFinished           += TaskOnTaskFinished;
-                    _Tasks.Add(task);
+                    _tasks.Add(task);
                 }
                 _workTasks.Post(task);
                 _postedTasks.Add(task);
@@ -198,7 +198,7 @@ namespace Shared.Core.Common
         public void StartTasks()
         {
             List<AbstractTask>  started             = new List<AbstractTask>();
-            lock (_Tasks)
+            lock (_tasks)
             {
                 // Holds job kinds, not jobs, so two running jobs of one kind count once; that is
                 // enough for both strategies.
@@ -207,7 +207,7 @@ namespace Shared.Core.Common
                 var         strategy            = _taskLauncherOptions.Strategy;
 
                 // determine already running tasks
-                foreach(var task in _Tasks)
+                foreach(var task in _tasks)
                 {
                     // A posted job reads Waiting until its work begins; it counts as running, so
                     // it is not posted again and blocks what the strategy forbids.
@@ -249,7 +249,7 @@ namespace Shared.Core.Common
 
         private void TaskOnTaskFinished(AbstractTask task)
         {
-            lock (_Tasks)
+            lock (_tasks)
             {
                 // Each job triggers one rescheduling when it finishes; the handler is removed so a
                 // repeated finish event does not schedule again.
@@ -265,10 +265,10 @@ namespace Shared.Core.Common
         /// </summary>
         public void Enqueue(AbstractTask task)
         {
-            lock (_Tasks)
+            lock (_tasks)
             {
                 task.TaskFinished           += TaskOnTaskFinished;
-                _Tasks.Add(task);
+                _tasks.Add(task);
             }
             _initTasks.Post(task);
         }
@@ -278,14 +278,14 @@ namespace Shared.Core.Common
         /// </summary>
         public void Cleanup()
         {
-            lock (_Tasks)
+            lock (_tasks)
             {
                 // The index advances only when nothing is removed, because RemoveAt shifts the
                 // next item into the current slot.
-                for (int c = 0; c < _Tasks.Count; )
+                for (int c = 0; c < _tasks.Count; )
                 {
-                    if (_Tasks[c].IsFinished)
-                        _Tasks.RemoveAt(c);
+                    if (_tasks[c].IsFinished)
+                        _tasks.RemoveAt(c);
                     else ++c;
                 }
             }

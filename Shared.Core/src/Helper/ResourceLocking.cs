@@ -110,14 +110,14 @@ namespace Shared.Core.Helper
             // Normalize before keying so different spellings of the same resource share one queue.
             uri = Common.CommonFunc.GetAbsolutUri(uri);
 
-            ManualResetEvent mreISafe = null;
+            ManualResetEvent evTurn = null;
             lock (m_lockList)
             {
                 if (m_lockList.ContainsKey(uri))
                 {
                     var list = m_lockList[uri];
-                    mreISafe = new ManualResetEvent(false);
-                    list.Enqueue(mreISafe);
+                    evTurn = new ManualResetEvent(false);
+                    list.Enqueue(evTurn);
                 }
                 else
                 {
@@ -126,8 +126,8 @@ namespace Shared.Core.Helper
             }
 
             //Wait for all other readers
-            mreISafe?.WaitOne();
-            mreISafe?.Dispose();
+            evTurn?.WaitOne();
+            evTurn?.Dispose();
 
             return _createFileLock(uri);
         }

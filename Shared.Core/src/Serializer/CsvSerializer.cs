@@ -38,7 +38,7 @@ namespace Shared.Core.Serializer
 			List<string> list = new List<string>();
 			foreach (string column in columns)
 			{
-				list.Add(CsvSerializer.EscapeCsv(column, chrDelim));
+				list.Add(EscapeCsv(column, chrDelim));
 			}
 			return string.Join(Convert.ToString(chrDelim, System.Globalization.CultureInfo.InvariantCulture), list);
 		}

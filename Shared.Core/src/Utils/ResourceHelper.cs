@@ -19,26 +19,23 @@ namespace Shared.Core.Utils
 		{
 			// Both slash kinds become dots and edge dots are trimmed, so "/res/" and "res" yield
 			// the same segment.
-			string text = strSegment?.Replace('/', '.').Replace('\\', '.').Trim(new char[]
-			{
-				'.'
-			});
-			if (string.IsNullOrEmpty(text))
+			string strCleaned = strSegment?.Replace('/', '.').Replace('\\', '.').Trim('.');
+			if (string.IsNullOrEmpty(strCleaned))
 			{
 				return null;
 			}
-			return text;
+			return strCleaned;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string BuildResourceName(string strNamespace, string strDir, string strFilename)
 		{
 			List<string> list = new List<string>();
-			list.Add(ResourceHelper.CleanupResourcePathSegment(strNamespace));
-			list.Add(ResourceHelper.CleanupResourcePathSegment(strDir));
-			list.Add(ResourceHelper.CleanupResourcePathSegment(strFilename));
+			list.Add(CleanupResourcePathSegment(strNamespace));
+			list.Add(CleanupResourcePathSegment(strDir));
+			list.Add(CleanupResourcePathSegment(strFilename));
 			// Segments that were null, empty or only separators are dropped so the join leaves no
 			// doubled or edge separators.
-			list.RemoveAll((string strSegment) => strSegment == null);
+			list.RemoveAll(strSegment => strSegment == null);
 			return string.Join(e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(136), list);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -56,7 +53,7 @@ namespace Shared.Core.Utils
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SaveBinaryResource(string strResource, string strFilename)
 		{
-			using (Stream binaryResourceStream = ResourceHelper.GetBinaryResourceStream(strResource))
+			using (Stream binaryResourceStream = GetBinaryResourceStream(strResource))
 			{
 				using (Stream stream = new FileStream(strFilename, FileMode.Create, FileAccess.Write))
 				{
@@ -67,39 +64,33 @@ namespace Shared.Core.Utils
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetLocalizedTextResource(string strResource, string strExtension)
 		{
-			string extension = strResource;
 			// Strips the extension and any trailing dot, so a language tag can be put before the
 			// extension again.
-			string text = CoreTools.ReplaceLastInstance(extension, strExtension, "").TrimEnd(new char[]
-			{
-				'.'
-			});
+			string strBaseName = CoreTools.ReplaceLastInstance(strResource, strExtension, "").TrimEnd('.');
 			// The choice rests only on the start of the current thread culture name, not the UI
 			// culture.
 			if (Thread.CurrentThread.CurrentCulture.Name.StartsWith(e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(2000)))
 			{
-				strResource = text + e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(2008) + strExtension;
+				strResource = strBaseName + e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(2008) + strExtension;
 			}
 			else
 			{
-				strResource = text + e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(2020) + strExtension;
+				strResource = strBaseName + e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(2020) + strExtension;
 			}
-			return ResourceHelper.GetTextResource(strResource);
+			return GetTextResource(strResource);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetTextResource(string strResource)
 		{
-			string result;
-			using (Stream binaryResourceStream = ResourceHelper.GetBinaryResourceStream(strResource))
+			using (Stream binaryResourceStream = GetBinaryResourceStream(strResource))
 			{
 				// StreamReader picks the encoding from a byte order mark and otherwise reads
 				// UTF-8.
 				using (StreamReader streamReader = new StreamReader(binaryResourceStream))
 				{
-					result = streamReader.ReadToEnd();
+					return streamReader.ReadToEnd();
 				}
 			}
-			return result;
 		}
 	}
 }
