@@ -297,7 +297,7 @@ namespace Shared.Core.Common
                 // "No Status".
                 return IsFinished ? "" : "No Status";
             }
-            return (IsFinished ? null : "") + strStatus;
+            return strStatus;
         }
 
         /// <summary>

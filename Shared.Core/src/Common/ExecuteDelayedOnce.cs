@@ -7,7 +7,7 @@ namespace Shared.Core.Common
 {public class ExecuteDelayedOnce {private readonly Func<Task> _cbAction;
 public ExecuteDelayedOnce(Func<Task> cbAction, TimeSpan spanDelay) {
 if (cbAction==null) throw new ArgumentNullException(e5d1OZESgxkHKTAiuF.eqqrt5LE3cVaS2s6Kr.e8Z2cyNK3(6934));
-_cbAction=cbAction; _spanDelay=spanDelay; _spanInfinite=TimeSpan.FromMilliseconds(-1); _sem=new SemaphoreSlim(1); }
+_cbAction=cbAction; _spanDelay=spanDelay; _spanInfinite=Timeout.InfiniteTimeSpan; _sem=new SemaphoreSlim(1); }
 /// <summary>
 /// Starts one timer unless one is already pending. While the action runs, a trigger is only
 /// recorded so that it reruns afterwards. If the semaphore is not obtained within 2 seconds, the
@@ -31,7 +31,7 @@ await _sem.WaitAsync();
 // during the run sets the rerun flag instead of starting a second timer.
 try { _bPerformingAction=true; _bTriggerRequested=false; CoreTools.SaveDispose(ref _timer, ErrorHandling.Log | ErrorHandling.Ui); }
 finally { _sem.Release(); }
-object eException=null;
+Exception eException=null;
 try {
 try { await _cbAction(); }
 catch (Exception e) { CoreTools.Handle(e, this, ErrorHandling.Log); }
@@ -42,7 +42,7 @@ try { _bPerformingAction=false; bPerformAction=_bTriggerRequested; }
 finally { _sem.Release(); }
 // Runs at most one follow-up, however many triggers arrived during the action.
 if (bPerformAction) Trigger();
-if (eException!=null) ExceptionDispatchInfo.Capture((Exception)eException).Throw(); }
+if (eException!=null) ExceptionDispatchInfo.Capture(eException).Throw(); }
 private readonly TimeSpan _spanDelay;
 private readonly TimeSpan _spanInfinite;
 private Timer _timer;

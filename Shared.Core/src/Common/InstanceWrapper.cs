@@ -62,9 +62,9 @@ namespace Shared.Core.Common
 				return;
 			}
 
-			if (_value is IDisposable)
+			if (_value is IDisposable disposable)
 			{
-				(_value as IDisposable).Dispose();
+				disposable.Dispose();
 			}
 			_value = default(T);
 			_bIsDisposed = true;

@@ -24,7 +24,7 @@ namespace Shared.Core.Common
             _spanDelay = spanDelay;
             _spanPeriod = spanPeriod;
 
-            _spanInfinite = TimeSpan.FromMilliseconds(-1);
+            _spanInfinite = Timeout.InfiniteTimeSpan;
 
             _lckSync = new Object();
             _evIdle = new ManualResetEvent(true);

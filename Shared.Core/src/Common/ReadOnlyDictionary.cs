@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,7 +31,7 @@ namespace Shared.Core.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Add(TKey key, TValue value)
         {
-            throw new global::System.NotSupportedException("Read Only");
+            throw new NotSupportedException("Read Only");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -53,7 +54,7 @@ namespace Shared.Core.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Remove(TKey key)
         {
-            throw new global::System.NotSupportedException("Read Only");
+            throw new NotSupportedException("Read Only");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,20 +84,20 @@ namespace Shared.Core.Common
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                throw new global::System.NotSupportedException("Read Only");
+                throw new NotSupportedException("Read Only");
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Add(KeyValuePair<TKey, TValue> item)
         {
-            throw new global::System.NotSupportedException("Read Only");
+            throw new NotSupportedException("Read Only");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Clear()
         {
-            throw new global::System.NotSupportedException("Read Only");
+            throw new NotSupportedException("Read Only");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -132,7 +133,7 @@ namespace Shared.Core.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Remove(KeyValuePair<TKey, TValue> item)
         {
-            throw new global::System.NotSupportedException("Read Only");
+            throw new NotSupportedException("Read Only");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -55,7 +55,7 @@ namespace Shared.Core.Common
                 {
                     if (c++ > 30)
                         throw;
-                    System.Threading.Thread.Sleep(c * 10);
+                    Thread.Sleep(c * 10);
                 }
             }
 

@@ -49,9 +49,7 @@ namespace Shared.Core.Common
 		/// </returns>
 		public string ReadString()
 		{
-			int iLength = 0;
-
-			iLength = this.ioStream.ReadByte() * 256;
+			int iLength = this.ioStream.ReadByte() * 256;
 			iLength += this.ioStream.ReadByte();
 
 			if (iLength < 0)
@@ -91,7 +89,7 @@ namespace Shared.Core.Common
 			// Cut to an even length, so no UTF-16 character is split.
 			if (iLength > UInt16.MaxValue)
 			{
-				iLength = (int)UInt16.MaxValue - 1;
+				iLength = UInt16.MaxValue - 1;
 			}
 
 			this.ioStream.WriteByte((byte)(iLength / 256));

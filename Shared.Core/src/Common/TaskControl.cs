@@ -110,7 +110,7 @@ namespace Shared.Core.Common
                 }
             }
         }
-        readonly Func<TaskState>? _updateStateOnCheck;
+        readonly Func<TaskState> _updateStateOnCheck;
         readonly ManualResetEventSlim _eventRunning;
         readonly CancellationTokenSource _cancelTokenSource;
         public TaskControlListener Listener
@@ -121,7 +121,7 @@ namespace Shared.Core.Common
             private set { _listener = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public TaskControl(CancellationTokenSource cancelTokenSource, TaskState state = TaskState.Pending, Func<TaskState>? updateStateOnCheck = null)
+        public TaskControl(CancellationTokenSource cancelTokenSource, TaskState state = TaskState.Pending, Func<TaskState> updateStateOnCheck = null)
         {
             Listener = new TaskControlListener(new[] { this });
             // Must exist before State is first assigned, since the setter sets or resets it.
@@ -133,7 +133,7 @@ namespace Shared.Core.Common
             State = state;
             CancellationToken token = cancelTokenSource.Token;
             // Cancellation from outside moves the job to Aborting.
-            token.Register(new Action(OnCancelled));
+            token.Register(OnCancelled);
             if (token.IsCancellationRequested)
                 OnCancelled();
         }

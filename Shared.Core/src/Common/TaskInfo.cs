@@ -14,8 +14,8 @@ namespace Shared.Core.Common
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _taskControl; }
         }
-        public string? StatusMessage { get; set; }
-        public ITimeRemainingInfo? TimeRemainingInfo { get; set; }
+        public string StatusMessage { get; set; }
+        public ITimeRemainingInfo TimeRemainingInfo { get; set; }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TaskInfo(ITaskControlListener taskControl)
         {

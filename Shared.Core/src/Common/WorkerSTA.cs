@@ -45,7 +45,7 @@ namespace Shared.Core.Common
                 this.RunAsync(() => { while (run) ProcessItems(workerType, runItem); }, (Action<Exception>)null);
                 // Dispatcher.Run blocks this thread and pumps its message loop, so the items
                 // marshalled by runItem execute here; without it every Invoke would wait forever.
-                System.Windows.Threading.Dispatcher.Run();
+                Dispatcher.Run();
             }
             else
             {
