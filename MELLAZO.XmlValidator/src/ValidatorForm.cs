@@ -373,13 +373,13 @@ namespace MELLAZO.XmlValidator
 			{
 				if (_argsStartup.Length == 1)
 				{
-					string strArg = (string)_argsStartup[0];
+					string strArg = _argsStartup[0];
 					// Only a single argument with an .xml, .gml or .cgml extension is accepted.
 					// Any other single argument shows a message and closes the form. With zero or
 					// several arguments, nothing happens.
-					if (strArg.ToLower().EndsWith(".xml", StringComparison.InvariantCultureIgnoreCase) ||
-						strArg.ToLower().EndsWith(".gml", StringComparison.InvariantCultureIgnoreCase) ||
-						strArg.ToLower().EndsWith(".cgml", StringComparison.InvariantCultureIgnoreCase))
+					if (strArg.EndsWith(".xml", StringComparison.InvariantCultureIgnoreCase) ||
+						strArg.EndsWith(".gml", StringComparison.InvariantCultureIgnoreCase) ||
+						strArg.EndsWith(".cgml", StringComparison.InvariantCultureIgnoreCase))
 					{
 						ProcessInputFile(strArg);
 
@@ -500,9 +500,9 @@ namespace MELLAZO.XmlValidator
 				{
 					/// Nur die erste Datei wird genommen ...
 					string strFile = ((Array)e.Data.GetData(DataFormats.FileDrop)).GetValue(0).ToString();
-					if (strFile.ToLower().EndsWith(".xml", StringComparison.InvariantCultureIgnoreCase) ||
-						strFile.ToLower().EndsWith(".gml", StringComparison.InvariantCultureIgnoreCase) ||
-						strFile.ToLower().EndsWith(".cgml", StringComparison.InvariantCultureIgnoreCase))
+					if (strFile.EndsWith(".xml", StringComparison.InvariantCultureIgnoreCase) ||
+						strFile.EndsWith(".gml", StringComparison.InvariantCultureIgnoreCase) ||
+						strFile.EndsWith(".cgml", StringComparison.InvariantCultureIgnoreCase))
 					{
 						/// Übernehmen in die Liste
 						ProcessInputFile(strFile);
@@ -535,8 +535,8 @@ namespace MELLAZO.XmlValidator
 		/// <param name="e">Argumente</param>
 		private void OnUpdatesItemClick(object sender, EventArgs e)
 		{
-			Assembly ass = Assembly.GetExecutingAssembly();
-			string strProduct = Paths.GetAssemblyProduct(ass);
+			Assembly assembly = Assembly.GetExecutingAssembly();
+			string strProduct = Paths.GetAssemblyProduct(assembly);
 
 			new UpdateForm(false, strProduct, false, false, false).ShowDialog(this);
 		}
@@ -548,11 +548,11 @@ namespace MELLAZO.XmlValidator
 		/// <param name="e">Argumente</param>
 		private void OnFeedbackItemClick(object sender, EventArgs e)
 		{
-			Assembly ass = Assembly.GetExecutingAssembly();
-			string strProduct  = Paths.GetAssemblyProduct(ass);
-			string strVersion  = Paths.GetAssemblyVersion(ass, false);
+			Assembly assembly = Assembly.GetExecutingAssembly();
+			string strProduct  = Paths.GetAssemblyProduct(assembly);
+			string strVersion  = Paths.GetAssemblyVersion(assembly, false);
 
-			new FeedbackForm(strProduct, strVersion, Paths.GetAssemblyRevision(ass), false, null).ShowDialog(this);
+			new FeedbackForm(strProduct, strVersion, Paths.GetAssemblyRevision(assembly), false, null).ShowDialog(this);
 		}
 
 		/// <summary>
@@ -562,8 +562,8 @@ namespace MELLAZO.XmlValidator
 		/// <param name="e">Argumente</param>
 		private void OnManualItemClick(object sender, EventArgs e)
 		{
-			Assembly ass = Assembly.GetExecutingAssembly();
-			string strManual = Path.GetDirectoryName(ass.Location) + @"\XmlValidator.pdf";
+			Assembly assembly = Assembly.GetExecutingAssembly();
+			string strManual = Path.GetDirectoryName(assembly.Location) + @"\XmlValidator.pdf";
 
 			if (File.Exists(strManual))
 				System.Diagnostics.Process.Start(strManual);
@@ -582,13 +582,13 @@ namespace MELLAZO.XmlValidator
 		private void OnInfoItemClick(object sender, EventArgs e)
 		{
 			/// Informationen anzeigen
-			Assembly ass = Assembly.GetExecutingAssembly();
-			string	strProduct     = Paths.GetAssemblyProduct(ass);
-			string	strVersion     = Paths.GetAssemblyVersion(ass, false);
-			string	strCopyright   = Paths.GetAssemblyCopyright(ass);
-			string	strCompany     = Paths.GetAssemblyCompany(ass);
-			string	strDescription = Paths.GetAssemblyDescription(ass);
-			int		iRevision      = Paths.GetAssemblyRevision(ass);
+			Assembly assembly = Assembly.GetExecutingAssembly();
+			string	strProduct     = Paths.GetAssemblyProduct(assembly);
+			string	strVersion     = Paths.GetAssemblyVersion(assembly, false);
+			string	strCopyright   = Paths.GetAssemblyCopyright(assembly);
+			string	strCompany     = Paths.GetAssemblyCompany(assembly);
+			string	strDescription = Paths.GetAssemblyDescription(assembly);
+			int		iRevision      = Paths.GetAssemblyRevision(assembly);
 
 			new AboutForm(strProduct, strVersion, strCopyright, strCompany, strDescription, iRevision).ShowDialog(this);
 		}

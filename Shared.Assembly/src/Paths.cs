@@ -337,8 +337,7 @@ namespace Shared.Assembly
         {
             if (assembly != null)
             {
-                var iRev = assembly.GetName().Version.Revision;
-                return iRev;
+                return assembly.GetName().Version.Revision;
             }
             return -1;
         }

@@ -270,7 +270,7 @@ namespace Shared.UpdateClient.Client
 					&& hwrUpdate.StatusCode != HttpStatusCode.NoContent
 					&& hwrUpdate.StatusCode != HttpStatusCode.BadRequest)
 					listener.OnUpdateRequestFailed(
-						new WebException(@"Error. (HttpStatusCode = " + ((HttpWebResponse)resUpdate).StatusCode + @")"));
+						new WebException(@"Error. (HttpStatusCode = " + hwrUpdate.StatusCode + @")"));
 				else
 				{
 					try

@@ -44,23 +44,21 @@ namespace Shared.UpdateClient.Forms
 						Byte[] buffer = new Byte[4096];
 						long totalDownloaded = 0;
 						Stream stream = response.GetResponseStream();
-						long readed;
+						int iRead;
 						do
 						{
 							// The loop stops once totalDownloaded reaches the reported length, or,
 							// without one (-1), at the end of the stream. Progress is shown in MB:
 							// 5242880 bytes displays as "5 MB".
-							readed = stream.Read(buffer, 0, buffer.Length);
-							var output = new byte[readed];
-							Array.Copy(buffer, output, readed);
-							fileStream.Write(output, 0, output.Length);
-							totalDownloaded += readed;
+							iRead = stream.Read(buffer, 0, buffer.Length);
+							fileStream.Write(buffer, 0, iRead);
+							totalDownloaded += iRead;
 								
 							// in MB
-							float fProgress = ((float)totalDownloaded / 1048576f);
+							float fProgress = totalDownloaded / 1048576f;
 
 							OnDownloadProgressChanged(fProgress);
-						} while (readed > 0 && (total < 0 || totalDownloaded < total));
+						} while (iRead > 0 && (total < 0 || totalDownloaded < total));
 						// The connection closed before the reported length arrived.
 						if (totalDownloaded < total)
 							throw new Exception("Download failed!");
